@@ -1,0 +1,9 @@
+/// <summary>
+/// Receives purchase results from PELDERIXInAppPurchases.
+/// </summary>
+public interface IGSSInAppPurchases {
+
+	void PurchaseSuccessful (string sku);
+
+	void PurchaseFailed (string sku);
+}

@@ -18,12 +18,18 @@ public class MeleeLevel
 	readonly HashSet<GameObject> seen = new HashSet<GameObject> (), noticed = new HashSet<GameObject> ();
 
 	/// <summary>Builds level 'level' with one PrisonerPos per name, as the menu leaves it (Medium).</summary>
-	public static MeleeLevel Build (int level = 2, params string[] positions)
+	public static MeleeLevel Build (int level = 2, params string[] positions) { return Build (level, null, positions); }
+
+	/// <summary>As Build; setup then changes the level's objects before they wake.</summary>
+	public static MeleeLevel Build (int level, Action<MeleeLevel> setup, params string[] positions)
 	{
 		PlayerPrefs.SetInt ("LevelSelected", level);
 		GeneratePrisoners.currentGameLevel = GeneratePrisoners.GameLevel.Medium;
 		var l = new MeleeLevel ();
-		Engine.Load (level, "Level" + level, () => l.Create (positions.Length > 0 ? positions : new[] { "Guard", "Male1", "Male2", "Female", "Guard" }));
+		Engine.Load (level, "Level" + level, () => {
+			l.Create (positions.Length > 0 ? positions : new[] { "Guard", "Male1", "Male2", "Female", "Guard" });
+			if (setup != null) setup (l);
+		});
 		return l;
 	}
 
@@ -58,7 +64,7 @@ public class MeleeLevel
 		GameplayUI = Make ("GameplayUI", Canvas, "Untagged", false);
 		Counter = Make ("PrisonerCounter", GameplayUI);
 		var counterText = With<Text> (Counter);
-		var slider = With<Slider> (Make ("PlayerSlider", GameplayUI));
+		var slider = With<Slider> (Make ("PlayerSlider", GameplayUI), s => s.value = 1f);
 		Timer = With<Text> (Make ("Timer", GameplayUI));
 		PausePanel = Make ("PausePanel", Canvas, "Untagged", false);
 		SuccessPanel = Make ("LevelSuccessPanel", Canvas, "Untagged", false);

@@ -12,4 +12,15 @@ public abstract class TestBase
 		HealthScript.prisonerDeathCount = HealthScript.PoliceDeathCount = HealthScript.TotalEnemies = 0;
 		AtmMachineHits.MachinesDone = AtmMachineHits.MoneyDone = 0;
 	}
+
+	/// <summary>Loads a melee level, confirms the objective and waits for every enemy to spawn.</summary>
+	protected static MeleeLevel Play (int number = 2, params string[] positions)
+	{
+		var level = MeleeLevel.Build (number, positions);
+		level.RunUntil (() => level.OkBtn.activeSelf, 30);
+		level.UIManager.ObjectiveOkBtnPressed (level.OkBtn);
+		level.RunUntil (() => level.Generator.TotalPositions == 0, 5);
+		level.Step ();
+		return level;
+	}
 }

@@ -36,9 +36,10 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> Active () { return objects.ToList ().Where (go => go.activeInHierarchy); }
 
-		/// <summary>Loads a level: build() creates its objects, which then wake together.</summary>
+		/// <summary>Loads a level in place of the last: build() creates its objects, which then wake together.</summary>
 		public static void Load (int index, string levelName, Action build)
 		{
+			UnloadScene ();
 			Application.loadedLevel = index;
 			Application.loadedLevelName = levelName;
 			building++;

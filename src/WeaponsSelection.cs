@@ -156,6 +156,10 @@ public class WeaponsSelection : MonoBehaviour {
 		ConsoliAds.Instance.ShowRewardedVideo (6);
 	}
 
+	void OnEnable () { ConsoliAds.onRewardedVideoAdCompletedEvent += OnRewardedComplete; }
+
+	void OnDisable () { ConsoliAds.onRewardedVideoAdCompletedEvent -= OnRewardedComplete; }
+
 	public void OnRewardedComplete()
 	{
 		// Each call adds 100 coins.

@@ -52,7 +52,8 @@ namespace UnityEngine
 		/// <summary>Clears the scene, time, PlayerPrefs and every stand-in's records.</summary>
 		public static void Reset ()
 		{
-			objects.Clear (); coroutines.Clear (); invokes.Clear (); pendingDestroys.Clear (); errors.Clear ();
+			foreach (var go in objects.ToList ()) MarkDestroyed (go);
+			coroutines.Clear (); invokes.Clear (); pendingDestroys.Clear (); errors.Clear ();
 			building = 0; fixedTime = 0;
 			Time.Reset (); PlayerPrefs.DeleteAll (); Input.Reset (); Random.InitState (1);
 			Application.Reset (); AndroidJavaClass.calls.Clear ();

@@ -1,10 +1,8 @@
 // Stand-in for the Unity engine's maths types (vectors, quaternions, colours, Mathf, Random) and
 // its Transform hierarchy.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -34,7 +32,6 @@ namespace UnityEngine
 
 		public void Scale (Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
 		public static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static float Dot (Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3 (a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 MoveTowards (Vector3 current, Vector3 target, float maxDelta)
@@ -187,7 +184,6 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Max (float a, float b) { return a > b ? a : b; }
-		public static float Min (float a, float b) { return a < b ? a : b; }
 		public static float Clamp01 (float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
 		public static float InverseLerp (float a, float b, float v) { return a != b ? Clamp01 ((v - a) / (b - a)) : 0f; }
@@ -208,7 +204,7 @@ namespace UnityEngine
 		public static float Range (float min, float max) { return min + (float)rng.NextDouble () * (max - min); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentTransform;
 		internal List<Transform> children = new List<Transform> ();
@@ -230,8 +226,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int index) { return children[index]; }
 		public Transform FindChild (string n) { return children.Find (c => c.name == n); }
-		public Transform Find (string n) { return FindChild (n); }
-		public IEnumerator GetEnumerator () { return children.ToList ().GetEnumerator (); }
 
 		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale (parentTransform.lossyScale, localScale); } }
 		public Vector3 position {

@@ -34,7 +34,6 @@ namespace UnityEngine
 		{
 			foreach (var ps in withChildren ? GetComponentsInChildren<ParticleSystem> () : new[] { this }) ps.startedAt = Time.timeAsDouble;
 		}
-		public void Stop () { startedAt = double.NaN; }
 		public bool IsAlive (bool withChildren = true)
 		{
 			return withChildren ? GetComponentsInChildren<ParticleSystem> ().Any (ps => ps.isPlaying) : isPlaying;
@@ -45,7 +44,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Texture mainTexture;
-		public Color color = Color.white;
 	}
 
 	public class Renderer : Component
@@ -68,14 +66,12 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
-		public int applyCount;
 		public Texture2D (int width, int height) { Resize (width, height); }
 		public Texture2D (int width, int height, TextureFormat format, bool mipmap) : this (width, height) { }
 		internal void Resize (int w, int h) { width = w; height = h; pixels = new Color[w * h]; }
 		public Vector2 texelSize { get { return new Vector2 (1f / width, 1f / height); } }
 		public void SetPixel (int x, int y, Color color) { pixels[y * width + x] = color; }
-		public Color GetPixel (int x, int y) { return pixels[y * width + x]; }
-		public void Apply () { applyCount++; }
+		public void Apply () { }
 	}
 
 	public class GUITexture : Behaviour
@@ -141,7 +137,6 @@ namespace UnityEngine.UI
 	public class Text : Behaviour
 	{
 		public string text = "";
-		public Color color = Color.white;
 	}
 
 	public class Image : Behaviour

@@ -47,7 +47,7 @@ namespace UnityEngine
 		static float Axis (Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
 	}
 
-	public class Collision { public Collider collider; }
+	public class Collision { }
 
 	public class Collider : Component
 	{
@@ -169,7 +169,6 @@ namespace UnityEngine
 		public void SetFloat (string name, float value) { parameters[name] = value; }
 		public float GetFloat (string name) { return parameters.TryGetValue (name, out var v) ? v : 0f; }
 		public void SetTrigger (string name) { parameters[name] = 1; }
-		public void ResetTrigger (string name) { parameters[name] = 0; }
 		public void Play (string stateName) { state = stateName; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo (int layerIndex) { return new AnimatorStateInfo { state = state }; }
 		public AnimatorTransitionInfo GetAnimatorTransitionInfo (int layerIndex) { return new AnimatorTransitionInfo { transition = transition }; }

@@ -72,7 +72,6 @@ namespace UnityEngine
 		static Dictionary<string, int> ints = new Dictionary<string, int> ();
 		public static int GetInt (string key, int defaultValue = 0) { return ints.TryGetValue (key, out var v) ? v : defaultValue; }
 		public static void SetInt (string key, int value) { ints[key] = value; }
-		public static bool HasKey (string key) { return ints.ContainsKey (key); }
 		public static void DeleteAll () { ints.Clear (); }
 	}
 

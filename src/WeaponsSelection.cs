@@ -34,6 +34,11 @@ public class WeaponsSelection : MonoBehaviour {
 		{
 			BuyButtons [2].SetActive (false);
 		}
+
+		if (PlayerPrefs.GetInt ("BuyBtn" + 4, 0) == 1)
+		{
+			BuyButtons [3].SetActive (false);
+		}
 		// SelectedWeapon is zero-based. Weapon 1 is stored as 0, and each visit starts on weapon
 		// 1.
 		PlayerPrefs.SetInt ("SelectedWeapon", WeaponNum-1);

@@ -1,5 +1,5 @@
-// Stand-in for the ConsoliAds ad service: records what it was asked to show; a rewarded video
-// plays through at once and fires onRewardedVideoAdCompletedEvent.
+// Stand-in for the ConsoliAds ad service: records what it was asked to show; a rewarded video, when
+// one is available, plays through at once and fires onRewardedVideoAdCompletedEvent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -21,6 +21,7 @@ public class ConsoliAds
 	public bool IsRewardedVideoAvailable (int index) { return videoAvailable; }
 	public void ShowRewardedVideo (int index)
 	{
+		if (!videoAvailable) return;
 		Record ("video " + index);
 		if (onRewardedVideoAdCompletedEvent != null) onRewardedVideoAdCompletedEvent ();
 	}

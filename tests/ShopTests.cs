@@ -26,7 +26,7 @@ public class ShopTests : TestBase
 	}
 
 	[Fact]
-	public void Shop_BuysWithCoins_PicksOnlyOwnedWeapons_VideoPaysOnceAfterReopening ()
+	public void Shop_BuysWithCoins_KeepsPurchases_PicksOnlyOwnedWeapons_OnlyAShownVideoPays ()
 	{
 		PlayerPrefs.SetInt ("Coins", 500);
 		OpenShop ();
@@ -57,6 +57,16 @@ public class ShopTests : TestBase
 		shop.VideoButtonClicked ();
 		Assert.Equal (300, PlayerPrefs.GetInt ("Coins"));
 		Assert.Equal (new[] { "video 6", "video 6" }, ConsoliAds.Instance.shown);
+		ConsoliAds.Instance.videoAvailable = false;
+		shop.VideoButtonClicked ();
+		Assert.Equal (300, PlayerPrefs.GetInt ("Coins"));
+
+		PlayerPrefs.SetInt ("Coins", 700);
+		shop.BuyBtn (cards[3].transform.GetChild (1).gameObject);
+		OpenShop ();
+		Assert.False (cards[3].transform.GetChild (1).gameObject.activeSelf);
+		shop.CarSelectButtonClick (cards[3]);
+		Assert.Equal ((4, 3, "0"), (WeaponsSelection.WeaponNum, PlayerPrefs.GetInt ("SelectedWeapon"), shop.CoinsText.text));
 	}
 
 	[Fact]

@@ -29,7 +29,7 @@ public class AIEnemyHit : MonoBehaviour {
 		randomCooldown = Random.Range (attackCoolDown/2, attackCoolDown);
 
 		if (currentAttackTime <= randomCooldown) {
-			currentAttackTime += Time.fixedDeltaTime;
+			currentAttackTime += Time.deltaTime;
 		
 		}
 	}

@@ -116,9 +116,8 @@ public class EndPoint : MonoBehaviour {
     {
         print("Before");
         yield return new WaitForSeconds(WaitTime);
-        // The chair audio stops only on level 2. On level 5, the only caller, this branch never
-        // runs.
-        if (GPrisoner.levelNumber == 2)
+        // The chair audio stops on level 5, the only caller.
+        if (GPrisoner.levelNumber == 5)
         {
             transform.parent.FindChild("ChairPos").GetComponent<AudioSource>().Stop();
         }

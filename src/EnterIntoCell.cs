@@ -19,6 +19,7 @@ public class EnterIntoCell : MonoBehaviour {
 	{
 		if (col.tag == "Player") {
 			foreach(GameObject cellDoors in GameObject.FindGameObjectsWithTag ("CellDoor")){
+				cellDoors.GetComponent<Animation>()["New AnimationCellDoor"].speed=1;
 				cellDoors.GetComponent<Animation>().Play();
 			}
 			if(GPrisoner.levelNumber == 8){
@@ -29,9 +30,11 @@ public class EnterIntoCell : MonoBehaviour {
 
 	void OnTriggerExit(Collider col){
 		if (col.tag == "Player") {
-			 GameObject.Find ("CellDoor").GetComponent<Animation>().GetComponent<Animation>()["New AnimationCellDoor"].speed=-1;
-			GameObject.Find ("CellDoor").GetComponent<Animation>().GetComponent<Animation>()["New AnimationCellDoor"].time= GameObject.Find ("CellDoor").GetComponent<Animation>().GetComponent<Animation>()["New AnimationCellDoor"].length;
-			GameObject.Find("CellDoor").GetComponent<Animation>().Play();
+			foreach(GameObject cellDoors in GameObject.FindGameObjectsWithTag ("CellDoor")){
+				cellDoors.GetComponent<Animation>().GetComponent<Animation>()["New AnimationCellDoor"].speed=-1;
+				cellDoors.GetComponent<Animation>().GetComponent<Animation>()["New AnimationCellDoor"].time= cellDoors.GetComponent<Animation>().GetComponent<Animation>()["New AnimationCellDoor"].length;
+				cellDoors.GetComponent<Animation>().Play();
+			}
 		}
 	}
 

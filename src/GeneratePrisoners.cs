@@ -39,6 +39,8 @@ public class GeneratePrisoners : MonoBehaviour {
 		Player = GameObject.FindGameObjectWithTag("Player");
 		PrisPos = GameObject.FindGameObjectsWithTag("PrisonerPos");
 		TotalPositions = PrisPos.Length;
+		// One enemy spawns per position; HealthScript's table overrides this on some levels.
+		HealthScript.TotalEnemies = TotalPositions;
 		 // Falls back to level 1 when no LevelSelected value is saved.
 		 levelNumber = PlayerPrefs.GetInt ("LevelSelected", 1);
    

@@ -24,8 +24,8 @@ public class HealthScript : MonoBehaviour {
 	Vector3 stackPos;
 	public int noOfHitstoDie;
 	/// <summary>
-	/// These statics are shared by all instances and reset only when a level ends in success or
-	/// failure.
+	/// These statics are shared by all instances. GeneratePrisoners sets them when a level starts,
+	/// and success or failure resets the death counts.
 	/// </summary>
 	public static int TotalEnemies = 0;
 
@@ -162,8 +162,8 @@ public class HealthScript : MonoBehaviour {
 			case 2: 
 				noOfHitstoDie = 3;
 				MaxHealth = 110.0f;
-				// Only some levels set TotalEnemies. The others keep whatever the static already
-				// held.
+				// Only some levels set TotalEnemies. The others keep the spawn count that
+				// GeneratePrisoners set.
 				TotalEnemies = 5;
 				break;
 			case 3: 

@@ -201,7 +201,7 @@ public class UIController_Sniper : MonoBehaviour
 		}
 		gameui = false;
 
-		ScopeToggle ();
+		if (ScopeZoomSlider.activeSelf) ScopeToggle ();
 
 		Debug.Log ("UIDisable");
 		LevelCompleteP.SetActive (true);
@@ -215,7 +215,7 @@ public class UIController_Sniper : MonoBehaviour
 	{
 		gameui = false;
 
-		ScopeToggle ();
+		if (ScopeZoomSlider.activeSelf) ScopeToggle ();
 
 		LevelFailedP.SetActive (true);
 		isPause = true;
@@ -256,6 +256,7 @@ public class UIController_Sniper : MonoBehaviour
 	public void BackToMM ()
 	{
 		gameObject.GetComponent<AudioSource> ().Play ();
+		Time.timeScale = 1.0f;
 		Application.LoadLevel (0);
 	}
 
@@ -266,6 +267,7 @@ public class UIController_Sniper : MonoBehaviour
 
 		// Tells the main menu the player came back from a finished level.
 		MainMenu.backFromGame = true;
+		Time.timeScale = 1.0f;
 		Application.LoadLevel (0);
 	}
 

@@ -13,6 +13,10 @@ public class exampleScript : MonoBehaviour, IGSSInAppPurchases {
 		ConsoliAds.onRewardedVideoAdCompletedEvent += onRewardedVideoAdCompleted;
 		
 	}
+
+	void OnDestroy () {
+		ConsoliAds.onRewardedVideoAdCompletedEvent -= onRewardedVideoAdCompleted;
+	}
 	
 	// INAPP PURCHASE - SAMPLE FLOW - Results arrive through the IGSSInAppPurchases callbacks below.
 	public void purchaseIAppItem(){

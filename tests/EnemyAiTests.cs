@@ -18,11 +18,11 @@ public class EnemyAiTests : TestBase
 		Assert.True (Vector3.Distance (enemy.transform.position, level.Player.transform.position) <= 1.2f + 0.01f);
 		Assert.False (anim.GetBool ("Walking"));
 
-		// attackCoolDown 2.5 draws a wait of 1.25 to 2.5 s between attacks.
+		// attackCoolDown 2.5 draws a wait of 1.25 to 2.5 s between attacks, at any frame rate.
 		int attacks = 0;
 		bool was = true;
-		for (int i = 0; i < 500; i++) {
-			level.Step ();
+		for (int i = 0; i < 1000; i++) {
+			Engine.Step (0.01f);
 			if (anim.GetBool ("Attack1") && !was) attacks++;
 			was = anim.GetBool ("Attack1");
 		}

@@ -187,6 +187,8 @@ public class LevelScriptTests : TestBase
 		Assert.Same (level.Player, gangster.GetComponent<NavAgentMove> ().FollowObject);
 		cell.SendMessage ("OnTriggerExit", level.Player.GetComponent<Collider> ());
 		Assert.Equal ((-1f, 2f, 2), (doors[0]["New AnimationCellDoor"].speed, doors[0]["New AnimationCellDoor"].time, doors[0].playCount));
+		cell.SendMessage ("OnTriggerEnter", level.Player.GetComponent<Collider> ());
+		Assert.Equal (1f, doors[0]["New AnimationCellDoor"].speed);
 
 		cam.SendMessage ("OnTriggerEnter", level.Player.GetComponent<Collider> ());
 		Assert.True (cam.FailRedImage.activeSelf && level.Player.GetComponent<HealthScript> ().isDead);

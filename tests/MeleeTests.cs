@@ -87,6 +87,12 @@ public class MeleeTests : TestBase
 		Assert.False (level.Player.GetComponent<Animator> ().enabled);
 		Assert.Contains ("interstitial 4", ConsoliAds.Instance.shown);
 		Assert.Equal (0, HealthScript.prisonerDeathCount);
+
+		level = Play (4, "Guard", "Male1");
+		foreach (var enemy in level.Enemies)
+			while (!enemy.GetComponent<HealthScript> ().isDead) MeleeLevel.Strike (level, level.Player, enemy);
+		level.Run (3.2f);
+		Assert.True (level.SuccessPanel.activeSelf);
 	}
 
 	[Fact]

@@ -70,6 +70,9 @@ public class ModeTests : TestBase
 		PlayerPrefs.SetInt ("LevelSelected", 4);
 		ui.ShowLevelComplete ();
 		Assert.Equal (5, PlayerPrefs.GetInt (GeneratePrisoners.currentGameLevel.ToString ()));
+		With<AudioSource> (ui.gameObject);
+		ui.LoadNextLevel ();
+		Assert.Equal (1f, Time.timeScale);
 	}
 
 	[Fact]

@@ -31,8 +31,8 @@ public class EnterIntoCell : MonoBehaviour {
 	void OnTriggerExit(Collider col){
 		if (col.tag == "Player") {
 			foreach(GameObject cellDoors in GameObject.FindGameObjectsWithTag ("CellDoor")){
-				cellDoors.GetComponent<Animation>().GetComponent<Animation>()["New AnimationCellDoor"].speed=-1;
-				cellDoors.GetComponent<Animation>().GetComponent<Animation>()["New AnimationCellDoor"].time= cellDoors.GetComponent<Animation>().GetComponent<Animation>()["New AnimationCellDoor"].length;
+				cellDoors.GetComponent<Animation>()["New AnimationCellDoor"].speed=-1;
+				cellDoors.GetComponent<Animation>()["New AnimationCellDoor"].time= cellDoors.GetComponent<Animation>()["New AnimationCellDoor"].length;
 				cellDoors.GetComponent<Animation>().Play();
 			}
 		}

@@ -55,7 +55,7 @@ public class PainFade : MonoBehaviour {
     /// </summary>
     IEnumerator DoFade(float fadeLength, bool destroyTexture,float alpha)
     {
-        Color tempColor = (Color)GetComponent<GUITexture>().color;
+        Color tempColor = GetComponent<GUITexture>().color;
         tempColor.a = 0f;
         GetComponent<GUITexture>().color = tempColor;
 

@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class RandomAnimSpeed : MonoBehaviour 
 {
-	public RandomAnimSpeed()
-	{}
-
 	void Start () 
 	{
 		// Each NPC gets a fixed speed from 0.8 to 1.0, so shared animations drift apart.

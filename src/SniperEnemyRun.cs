@@ -8,9 +8,6 @@ public class SniperEnemyRun : MonoBehaviour {
 	public Transform Target;
 	public float yfactor = 0.000001f;
 
-	public SniperEnemyRun()
-	{}
-
 	void Start () 
 	{
 		// Detached so the spawner's movement no longer carries it.

@@ -5,9 +5,6 @@ public class enemyEnable : MonoBehaviour {
 	GameObject[] PrisPos;
 	GeneratePrisoners gps;
 
-	public enemyEnable()
-	{}
-
 	void Start () 
 	{
 		gps = FindObjectOfType<GeneratePrisoners>();

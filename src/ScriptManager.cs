@@ -150,9 +150,6 @@ public class ScriptManager : MonoBehaviour {
 		}
 	}
 
-	/// <summary>
-	/// Levels the timer.
-	/// </summary>
 	public void LevelTimer()
 	{
 		if (Level_clockTime > 0) {

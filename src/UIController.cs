@@ -39,9 +39,6 @@ public class UIController : MonoBehaviour {
 		
 	}
 
-	/// <summary>
-	/// Steers the right.
-	/// </summary>
 	public void SteerRight()
 	{
 		print("STEER RIGHT");
@@ -49,18 +46,12 @@ public class UIController : MonoBehaviour {
 		SteerValue = 0.67f;
 	}
 
-	/// <summary>
-	/// Steers the left.
-	/// </summary>
 	public void SteerLeft()
 	{
 		SteerValue = -0.67f;
 	}
 
 
-	/// <summary>
-	/// Steers the idle.
-	/// </summary>
 	public void SteerIdle()	
 	{
 		print("STEER IDLE");
@@ -68,27 +59,18 @@ public class UIController : MonoBehaviour {
 	}
 
 
-	/// <summary>
-	/// Hits the gas down.
-	/// </summary>
 	public void HitGasDown()
 	{
 		gearNo = 1;
 		isBraking = false;
 	}
 
-	/// <summary>
-	/// Hits the gas up.
-	/// </summary>
 	public void HitGasUp()
 	{
 		isReverse = false;
 		gearNo = 0;
 	}
 
-	/// <summary>
-	/// Gears the drive.
-	/// </summary>
 	public void Gear_Drive()
 	{
 		isAccelerate = 1;
@@ -97,27 +79,18 @@ public class UIController : MonoBehaviour {
 		UI_GearHandle.GetComponent<RectTransform>().localPosition = new Vector3(24.8f, 48.7f, 0);
 	}
 
-	/// <summary>
-	/// Gears the N.
-	/// </summary>
 	public void Gear_N()
 	{
 		isAccelerate = 0;
 		UI_GearHandle.GetComponent<RectTransform>().localPosition = new Vector3(24.8f, -7.5f, 0);
 	}
 
-	/// <summary>
-	/// Gears the reverse.
-	/// </summary>
 	public void Gear_Reverse()
 	{
 		isAccelerate = -1;
 		UI_GearHandle.GetComponent<RectTransform>().localPosition = new Vector3(24.8f, -64.3f, 0);
 	}
 
-	/// <summary>
-	/// Reverses the button pressed.
-	/// </summary>
 	public void ReverseBtnPressed()
 	{
 		isReverse = true;
@@ -125,16 +98,10 @@ public class UIController : MonoBehaviour {
 		gearNo = -1;
 	}
 
-	/// <summary>
-	/// Reverses the cam.
-	/// </summary>
 	public void ReverseCam()
 	{
 	}
 
-	/// <summary>
-	/// Is the brake.
-	/// </summary>
 	public void isBrake(bool brake)
 	{
 		isBraking = brake;
@@ -142,9 +109,6 @@ public class UIController : MonoBehaviour {
 		gearNo = 0;
 	}
 
-	/// <summary>
-	/// Changes the camera.
-	/// </summary>
 	public void ChangeCamera()
 	{
 		// CamPos flips between 0 and 1 while the HUD toggles. They stay paired only if the HUD's

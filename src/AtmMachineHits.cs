@@ -55,9 +55,9 @@ public class AtmMachineHits : MonoBehaviour {
 		if (col.tag == "myWeapon" && canHit && canCount && Anim.GetBool("Attack1")) {
 			StartCoroutine(canCountBoolSet());
 			canCount = false;
-			Vector3 particleTransform = transform.position;
-						particleTransform.y += 2f;
-						Instantiate (particle, particleTransform, Quaternion.identity);
+			Vector3 particlePosition = transform.position;
+						particlePosition.y += 2f;
+						Instantiate (particle, particlePosition, Quaternion.identity);
 						hitsCount++;
 						// The fourth hit drops money and removes the machine.
 						if (hitsCount == 4) {

@@ -32,8 +32,8 @@ public class ConsoliPELDERIXUtills
 
 		static bool areAdsRemoved ()
 		{
-				int index = PlayerPrefs.GetInt ("RemoveAds", 0);
-				if (index == 1) {
+				int removeAds = PlayerPrefs.GetInt ("RemoveAds", 0);
+				if (removeAds == 1) {
 						return true;
 				}
 				return false;

@@ -74,9 +74,13 @@ public class MeleeTests : TestBase
 	public void MeleeCombat_LastDeathShowsSuccessAndSavesProgress ()
 	{
 		PlayerPrefs.SetInt ("Medium", 2);
+		void BeatAll (MeleeLevel l)
+		{
+			foreach (var enemy in l.Enemies)
+				while (!enemy.GetComponent<HealthScript> ().isDead) MeleeLevel.Strike (l, l.Player, enemy);
+		}
 		var level = Play ();
-		foreach (var enemy in level.Enemies)
-			while (!enemy.GetComponent<HealthScript> ().isDead) MeleeLevel.Strike (level, level.Player, enemy);
+		BeatAll (level);
 		Assert.False (level.SuccessPanel.activeSelf);
 		level.Run (3.2f);
 		Assert.Empty (level.Enemies);
@@ -89,8 +93,7 @@ public class MeleeTests : TestBase
 		Assert.Equal (0, HealthScript.prisonerDeathCount);
 
 		level = Play (4, "Guard", "Male1");
-		foreach (var enemy in level.Enemies)
-			while (!enemy.GetComponent<HealthScript> ().isDead) MeleeLevel.Strike (level, level.Player, enemy);
+		BeatAll (level);
 		level.Run (3.2f);
 		Assert.True (level.SuccessPanel.activeSelf);
 	}
